@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using RimWorld;
+using Verse;
+using Xunit;
+
+public class PatchTests
+{
+    private static readonly DamageInfo dinfo = new DamageInfo { Def = new DamageDef { impactSoundType = Program.Bullet } };
+    private readonly StringWriter output = new StringWriter();
+    private readonly Pawn pawn = new Pawn { def = new ThingDef(), Position = new IntVec3 { x = 3, z = 4 }, Map = new Map() };
+
+    public PatchTests()
+    {
+        Program.StartUp();
+        Console.SetOut(output);
+    }
+
+    private string Heard(Thing hitThing, ImpactSoundTypeDef ist = null)
+    {
+        ImpactSoundUtility.PlayImpactSound(hitThing, ist ?? Program.Bullet, pawn.Map);
+        return output.ToString();
+    }
+
+    private static ThingDef Sounding(string defName)
+    {
+        var sound = new SoundDef { defName = defName };
+        return new ThingDef { soundImpactDefault = sound, stuffProps = new StuffProperties { soundImpactStuff = sound } };
+    }
+
+    [Fact]
+    public void PawnHitPlaysExtensionPawnSound()
+    {
+        Assert.Equal("ECS_PawnImpact at (3, 0, 4)\n", Heard(pawn));
+    }
+
+    [Fact]
+    public void DownedPlaysFatalSoundAtPawn()
+    {
+        new Pawn_HealthTracker(pawn).MakeDowned(dinfo);
+        Assert.Equal("ECS_PawnFatalImpact at (3, 0, 4)\n", output.ToString());
+    }
+
+    [Fact]
+    public void KillPlaysFatalSoundAtPawnAndKills()
+    {
+        pawn.Kill(dinfo);
+        Assert.Equal("ECS_PawnFatalImpact at (3, 0, 4)\n", output.ToString());
+        Assert.True(pawn.Dead);
+    }
+
+    [Fact]
+    public void ImpactPlaysNothingWithoutTypeOrMapOrForPawnOnlyTypeOnThing()
+    {
+        ImpactSoundUtility.PlayImpactSound(pawn, null, pawn.Map);
+        Heard(new Thing { def = new ThingDef() }, new ImpactSoundTypeDef { playOnlyIfHitPawn = true });
+        ImpactSoundUtility.PlayImpactSound(pawn, Program.Bullet, null);
+        Assert.Equal("Warning: Can't play impact sound because map is null.\n", output.ToString());
+    }
+
+    [Fact]
+    public void ImpactPlaysStuffThenExtensionForPawnsThenDefDefault()
+    {
+        Heard(new Pawn { Stuff = Sounding("Steel") });
+        Heard(new Thing { def = Sounding("Wood") });
+        Assert.Equal("Steel at (0, 0, 0)\nWood at (0, 0, 0)\nFlesh at (0, 0, 0)\n", Heard(new Pawn { def = Sounding("Flesh") }, new ImpactSoundTypeDef()));
+    }
+}
