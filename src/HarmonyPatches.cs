@@ -60,13 +60,13 @@ namespace EnhancedCombatSounds
                 }
 
                 // Missing or undefined sounds fall back to the ground bullet sound, which is
-                // played only for things that are not pawns.
+                // played only for things that are neither pawns nor worn by one.
                 if (soundDef.NullOrUndefined())
                 {
                     /* bullet impact sound */
                     soundDef = SoundDefOf.BulletImpact_Ground;
 
-                    if (!(hitThing is Pawn) && hitThing.ParentHolder as FieldInfo != typeof(Thing).GetField("Pawn_ApparelTracker"))
+                    if (!(hitThing is Pawn) && !(hitThing.ParentHolder is Pawn_ApparelTracker))
                     {
                         soundDef.PlayOneShot(new TargetInfo(hitThing.PositionHeld, map));
                     }

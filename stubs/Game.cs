@@ -58,6 +58,10 @@ namespace Verse
     {
     }
 
+    public class Pawn_ApparelTracker : IThingHolder
+    {
+    }
+
     public class Map
     {
     }

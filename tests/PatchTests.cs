@@ -50,19 +50,22 @@ public class PatchTests
     }
 
     [Fact]
-    public void ImpactPlaysNothingWithoutTypeOrMapOrForPawnOnlyTypeOnThing()
+    public void ImpactPlaysNothingWhereTheRulesSaySo()
     {
         ImpactSoundUtility.PlayImpactSound(pawn, null, pawn.Map);
         Heard(new Thing { def = new ThingDef() }, new ImpactSoundTypeDef { playOnlyIfHitPawn = true });
+        Heard(new Thing { def = new ThingDef(), ParentHolder = new Pawn_ApparelTracker() });
+        Heard(pawn, new ImpactSoundTypeDef());
         ImpactSoundUtility.PlayImpactSound(pawn, Program.Bullet, null);
         Assert.Equal("Warning: Can't play impact sound because map is null.\n", output.ToString());
     }
 
     [Fact]
-    public void ImpactPlaysStuffThenExtensionForPawnsThenDefDefault()
+    public void ImpactPicksStuffThenExtensionThenDefaultThenGroundSound()
     {
         Heard(new Pawn { Stuff = Sounding("Steel") });
         Heard(new Thing { def = Sounding("Wood") });
-        Assert.Equal("Steel at (0, 0, 0)\nWood at (0, 0, 0)\nFlesh at (0, 0, 0)\n", Heard(new Pawn { def = Sounding("Flesh") }, new ImpactSoundTypeDef()));
+        Heard(new Thing { def = new ThingDef() });
+        Assert.Equal("Steel at (0, 0, 0)\nWood at (0, 0, 0)\nBulletImpact_Ground at (0, 0, 0)\nFlesh at (0, 0, 0)\n", Heard(new Pawn { def = Sounding("Flesh") }, new ImpactSoundTypeDef()));
     }
 }
