@@ -114,8 +114,8 @@ namespace EnhancedCombatSounds
                     Traverse trav = Traverse.Create(__instance);
                     // Position and map are read by member name through Traverse rather than
                     // through the instance directly.
-                    IntVec3 positionHeld = trav.Field("PositionHeld").GetValue<IntVec3>();
-                    Map mapHeld = trav.Field("MapHeld").GetValue<Map>();
+                    IntVec3 positionHeld = trav.Property("PositionHeld").GetValue<IntVec3>();
+                    Map mapHeld = trav.Property("MapHeld").GetValue<Map>();
                     var soundDef = dinfo.Value.Def.impactSoundType.GetModExtension<ImpactSoundTypeDefExtension>().pawnFatalImpactSound;
                     var soundInfo = SoundInfo.InMap(new TargetInfo(positionHeld, mapHeld));
                     soundDef.PlayOneShot(soundInfo);
