@@ -39,12 +39,11 @@ public static class Program
     private static void Main()
     {
         StartUp();
-        var map = new Map();
-        var pawn = new Pawn { Position = new IntVec3 { x = 3, z = 4 }, Map = map };
+        var pawn = new Pawn { Position = new IntVec3 { x = 3, z = 4 }, Map = new Map() };
         var steel = new ThingDef { stuffProps = new StuffProperties { soundImpactStuff = new SoundDef { defName = "BulletImpact_Metal" } } };
         foreach (Thing thing in new[] { pawn, new Thing { def = new ThingDef(), Stuff = steel }, new Thing { def = new ThingDef() } })
         {
-            ImpactSoundUtility.PlayImpactSound(thing, Bullet, map);
+            ImpactSoundUtility.PlayImpactSound(thing, Bullet, pawn.Map);
         }
 
         var dinfo = new DamageInfo { Def = new DamageDef { impactSoundType = Bullet } };

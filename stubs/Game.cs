@@ -1,4 +1,4 @@
-// A stand-in for the game, not the game: only the members that the mod, example and tests call.
+// A stand-in for the game: only the members that the mod, example and tests call.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

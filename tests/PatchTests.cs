@@ -16,22 +16,14 @@ public class PatchTests
         Console.SetOut(output);
     }
 
-    private string Heard(Thing hitThing, ImpactSoundTypeDef ist = null)
-    {
+    private void Hit(Thing hitThing, ImpactSoundTypeDef ist = null) =>
         ImpactSoundUtility.PlayImpactSound(hitThing, ist ?? Program.Bullet, pawn.Map);
-        return output.ToString();
-    }
-
-    private static ThingDef Sounding(string defName)
-    {
-        var sound = new SoundDef { defName = defName };
-        return new ThingDef { soundImpactDefault = sound, stuffProps = new StuffProperties { soundImpactStuff = sound } };
-    }
 
     [Fact]
     public void PawnHitPlaysExtensionPawnSound()
     {
-        Assert.Equal("ECS_PawnImpact at (3, 0, 4)\n", Heard(pawn));
+        Hit(pawn);
+        Assert.Equal("ECS_PawnImpact at (3, 0, 4)\n", output.ToString());
     }
 
     [Fact]
@@ -53,9 +45,9 @@ public class PatchTests
     public void ImpactPlaysNothingWhereTheRulesSaySo()
     {
         ImpactSoundUtility.PlayImpactSound(pawn, null, pawn.Map);
-        Heard(new Thing { def = new ThingDef() }, new ImpactSoundTypeDef { playOnlyIfHitPawn = true });
-        Heard(new Thing { def = new ThingDef(), ParentHolder = new Pawn_ApparelTracker() });
-        Heard(pawn, new ImpactSoundTypeDef());
+        Hit(new Thing { def = new ThingDef() }, new ImpactSoundTypeDef { playOnlyIfHitPawn = true });
+        Hit(new Thing { def = new ThingDef(), ParentHolder = new Pawn_ApparelTracker() });
+        Hit(pawn, new ImpactSoundTypeDef());
         ImpactSoundUtility.PlayImpactSound(pawn, Program.Bullet, null);
         Assert.Equal("Warning: Can't play impact sound because map is null.\n", output.ToString());
     }
@@ -63,9 +55,10 @@ public class PatchTests
     [Fact]
     public void ImpactPicksStuffThenExtensionThenDefaultThenGroundSound()
     {
-        Heard(new Pawn { Stuff = Sounding("Steel") });
-        Heard(new Thing { def = Sounding("Wood") });
-        Heard(new Thing { def = new ThingDef() });
-        Assert.Equal("Steel at (0, 0, 0)\nWood at (0, 0, 0)\nBulletImpact_Ground at (0, 0, 0)\nFlesh at (0, 0, 0)\n", Heard(new Pawn { def = Sounding("Flesh") }, new ImpactSoundTypeDef()));
+        Hit(new Pawn { Stuff = new ThingDef { stuffProps = new StuffProperties { soundImpactStuff = new SoundDef { defName = "Steel" } } } });
+        Hit(new Thing { def = new ThingDef { soundImpactDefault = new SoundDef { defName = "Wood" } } });
+        Hit(new Thing { def = new ThingDef() });
+        Hit(new Pawn { def = new ThingDef { soundImpactDefault = new SoundDef { defName = "Flesh" } } }, new ImpactSoundTypeDef());
+        Assert.Equal("Steel at (0, 0, 0)\nWood at (0, 0, 0)\nBulletImpact_Ground at (0, 0, 0)\nFlesh at (0, 0, 0)\n", output.ToString());
     }
 }
