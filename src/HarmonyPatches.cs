@@ -1,4 +1,3 @@
-using System.Reflection;
 using HarmonyLib;
 using RimWorld;
 using Verse;
